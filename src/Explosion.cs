@@ -52,14 +52,14 @@ public class Explosion : MonoBehaviour
         var destructable = other.GetComponent<Destructible>();
         if (destructable != null)
         {
-            // Hit force is Force times distance over Size, so it rises with distance from the
-            // centre.
-            destructable.Hit(Force * Vector3.Distance(transform.position, destructable.transform.position) / Size);
+            // Hit force is Force times Size over distance, so it falls off with distance from the
+            // centre, as the player's damage does.
+            destructable.Hit(Force * Size / Vector3.Distance(transform.position, destructable.transform.position));
             // A destructible that is also a monster only takes the destructible hit.
             return;
         }
         var monster = other.GetComponent<Monster>();
         if (monster != null)
-            monster.Hit(Force * Vector3.Distance(transform.position, monster.transform.position) / Size);
+            monster.Hit(Force * Size / Vector3.Distance(transform.position, monster.transform.position));
     }
 }
