@@ -33,7 +33,7 @@ namespace DG.Tweening
             foreach (var tween in running.ToList())
             {
                 tween.elapsed += dt;
-                var t = tween.duration > 0 ? Mathf.Clamp01(tween.elapsed / tween.duration) : 1;
+                var t = Mathf.Clamp01(tween.elapsed / tween.duration);
                 tween.apply(tween.ease switch {
                     Ease.InCubic => t * t * t,
                     Ease.OutCubic => 1 - (1 - t) * (1 - t) * (1 - t),

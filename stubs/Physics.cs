@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public class Rigidbody : Component
     {
@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             if (mode is ForceMode.Force or ForceMode.Impulse)
                 amount /= mass;
-            if (mode is ForceMode.Impulse or ForceMode.VelocityChange)
+            if (mode == ForceMode.Impulse)
                 rate += amount;
             else
                 pending += amount;
@@ -90,11 +90,13 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var live = Scene.Objects.Where(o => o.activeInHierarchy).ToList();
-            foreach (var body in live.Select(o => o.GetComponent<Rigidbody>()).Where(body => body != null))
+            var bodies = live.Select(o => o.GetComponent<Rigidbody>()).Where(body => body != null).ToList();
+            foreach (var body in bodies)
                 body.Step(dt);
+            var moving = bodies.Select(body => body.gameObject).ToHashSet();
             var colliders = live.Select(o => o.GetComponent<SphereCollider>()).Where(c => c != null).ToList();
             var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Select(b => (a, b)))
-                .Where(p => (Body(p.a) != null || Body(p.b) != null)
+                .Where(p => (moving.Contains(p.a.gameObject) || moving.Contains(p.b.gameObject))
                     && Vector3.Distance(p.a.transform.position, p.b.transform.position) < p.a.WorldRadius + p.b.WorldRadius)
                 .ToHashSet();
             var started = now.Where(pair => !touching.Contains(pair)).ToList();

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     public static class Scene
     {
-        public const float FixedStep = 0.02f;
+        private const float FixedStep = 0.02f;
         private static readonly List<GameObject> destroyed = new();
         private static float fixedTime;
 
@@ -22,8 +22,7 @@ namespace UnityEngine
             fixedTime = 0;
             Physics.Reset();
             DG.Tweening.Tween.Reset();
-            Objects.AddRange(roots.SelectMany(root => root.Tree));
-            Awake(Objects);
+            Add(roots);
         }
 
         public static void Frame(float deltaTime)
@@ -40,25 +39,22 @@ namespace UnityEngine
             foreach (var gameObject in destroyed)
             {
                 gameObject.transform.parent?.children.Remove(gameObject.transform);
-                Objects.RemoveAll(gameObject.Tree.Contains);
+                var tree = gameObject.Tree.ToHashSet();
+                Objects.RemoveAll(tree.Contains);
             }
             destroyed.Clear();
         }
 
-        internal static void Add(GameObject root)
+        /// <summary>Adds these objects and their children to the scene, then wakes them.</summary>
+        internal static void Add(params GameObject[] roots)
         {
-            var tree = root.Tree.ToList();
+            var tree = roots.SelectMany(root => root.Tree).ToList();
             Objects.AddRange(tree);
-            Awake(tree);
+            foreach (var behaviour in tree.SelectMany(o => o.Behaviours).ToList())
+                behaviour.Send("Awake");
         }
 
         internal static void Destroy(GameObject gameObject) => destroyed.Add(gameObject);
-
-        private static void Awake(List<GameObject> objects)
-        {
-            foreach (var behaviour in objects.SelectMany(o => o.Behaviours).ToList())
-                behaviour.Send("Awake");
-        }
 
         /// <summary>Sends a message to enabled behaviours of active objects, each started first.</summary>
         private static void Run(string message)
