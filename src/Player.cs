@@ -66,7 +66,7 @@ public class Player : MonoBehaviour
                 var percent = 100f * depth / 2.8e6f;
                 DepthLabel.text = $"{depth} m";
                 GoalLabel.text = $"(That's just {toGoal} m to go to the outer core, you made it {percent.ToString("n3")}% of the way!)";
-                // Disabling the component stops Update, so turning, thrust and regen end once
+                // Disabling the component stops FixedUpdate, so turning, thrust and regen end once
                 // health reaches zero.
                 enabled = false;
             }
@@ -110,7 +110,7 @@ public class Player : MonoBehaviour
         Health = 100f;
     }
 
-    private void Update()
+    private void FixedUpdate()
     {
         // mouse input for turning
         rigidbody.AddRelativeTorque(
@@ -136,7 +136,7 @@ public class Player : MonoBehaviour
 
         // Update reticle
         Reticle.anchoredPosition = Reticle.anchoredPosition * 0.98f + lookInput * 0.5f;
-        // Each frame the reticle keeps 98% of its offset, so it drifts back to centre once mouse
+        // Each fixed step the reticle keeps 98% of its offset, so it drifts back to centre once mouse
         // input stops.
         Reticle.localEulerAngles = new Vector3(0f, 0f, -vehicleRoll);
 

@@ -44,6 +44,14 @@ public class JobTests
     [Fact]
     public void ThrustAndSteer()
     {
+        // At 30 frames a second the vehicle ends where it does at 60.
+        var slow = new GameScene();
+        slow.Move(1);
+        slow.Look(0, -5);
+        for (var frame = 0; frame < 60; frame++)
+            Scene.Frame(1f / 30);
+        var slowAt = slow.Player.transform.position;
+
         var game = new GameScene();
         var player = game.Player;
         game.Move(1);
@@ -52,6 +60,7 @@ public class JobTests
         Assert.Equal(1, player.Engine.GetComponent<AudioSource>().volume);
         var (facing, at) = (player.transform.forward, player.transform.position);
         Assert.True(facing.y < -0.3f && at.z > 5 && at.y < -2 && player.Reticle.anchoredPosition.y < -100);
+        Assert.InRange((at - slowAt).magnitude, 0, 0.5f);
         Assert.Equal($"{(int)-at.y} m", game.DepthMeter.text);
 
         // Let go of the controls on a tilt: the reticle rolls with it, and pitch and roll are righted.
