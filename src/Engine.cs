@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The vehicle's engine: its hum follows the effort that Player sets each frame.
+/// The vehicle's engine: its hum follows the effort that Player sets each fixed step.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class Engine : MonoBehaviour

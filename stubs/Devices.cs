@@ -49,8 +49,6 @@ namespace UnityEngine.VFX
 
         public void SetFloat(string name, float value) => floats[name] = value;
 
-        public float GetFloat(string name) => floats.GetValueOrDefault(name);
-
         public void SendEvent(string eventName) =>
             Console.WriteLine($"effect {gameObject.name} {eventName} at {transform.position}" + string.Concat(floats.Select(f => $", {f.Key} {f.Value:0.##}")));
     }

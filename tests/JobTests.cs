@@ -174,9 +174,7 @@ public class JobTests
     public void RockBurst()
     {
         new GameScene();
-        var vfx = RockEffect.Instance.vfx;
         var printed = Printed(() => RockEffect.Instance.Trigger(new Vector3(1, -2, 3), 4));
-        Assert.Equal((new Vector3(1, -2, 3), 4f), (vfx.transform.position, vfx.GetFloat("Radius")));
-        Assert.Contains("effect RockVFX Trigger", printed);
+        Assert.Contains($"effect RockVFX Trigger at {new Vector3(1, -2, 3)}, Radius 4", printed);
     }
 }
