@@ -136,13 +136,13 @@ public class AmmoBar : MonoBehaviour
         {
             // Pips below Current are full, and the pip equal to Current shows recharge progress on
             // a faint background.
-            var until = current > ammoLevel;
-            var pseudo = current == ammoLevel;
-            fills[ammoLevel].enabled = until || pseudo;
-            rechargeFills[ammoLevel].gameObject.SetActive(pseudo);
-            if (until)
+            var full = current > ammoLevel;
+            var recharging = current == ammoLevel;
+            fills[ammoLevel].enabled = full || recharging;
+            rechargeFills[ammoLevel].gameObject.SetActive(recharging);
+            if (full)
                 ((RectTransform)rechargeFills[ammoLevel].transform).sizeDelta = ((RectTransform)fills[ammoLevel].transform).sizeDelta;
-            fills[ammoLevel].color = pseudo ? rechargeBackColor : mainColor;
+            fills[ammoLevel].color = recharging ? rechargeBackColor : mainColor;
         }
     }
 
