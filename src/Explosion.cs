@@ -49,12 +49,12 @@ public class Explosion : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        var destructable = other.GetComponent<Destructible>();
-        if (destructable != null)
+        var destructible = other.GetComponent<Destructible>();
+        if (destructible != null)
         {
             // Hit force is Force times Size over distance, so it falls off with distance from the
             // centre, as the player's damage does.
-            destructable.Hit(Force * Size / Vector3.Distance(transform.position, destructable.transform.position));
+            destructible.Hit(Force * Size / Vector3.Distance(transform.position, destructible.transform.position));
             // A destructible that is also a monster only takes the destructible hit.
             return;
         }
